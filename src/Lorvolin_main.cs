@@ -540,6 +540,8 @@ namespace Schedule_in_PAC
 			
 
 			Closing += new CancelEventHandler(Progress_Closing);
+			// The worker's first BeginInvoke needs the window handle.
+			CreateHandle();
 			FirstInitial.Set();
 		}
 
