@@ -381,9 +381,15 @@ namespace Schedule_in_PAC
                 Set_LinkLabel_Text(index, Chk_mode.SetText);
             }
             // Focus is moved off the box so the next tap on it raises GotFocus again and reopens
-            // the pad.
-            NP = null;
-            Btn_CopyFrom.Focus();
+            // the pad. Posted, because the tap that opened the pad focuses the box once more and
+            // captures the mouse after this handler returns: NP must still block the first, and
+            // the capture would send the next click anywhere on the form to the box.
+            BeginInvoke(new MethodInvoker(delegate
+            {
+                ((TextBox)sender).Capture = false;
+                NP = null;
+                Btn_CopyFrom.Focus();
+            }));
         }
         #endregion
 

@@ -17,6 +17,19 @@ namespace Schedule_in_PAC.Tests
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
+        /// <summary>
+        /// Puts ten new schedules in memory and chooses the first schedule and season.
+        /// </summary>
+        public static void New_Schedules()
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                Form1.schedule[i] = new Target();
+                Form1.schedule[i].name = "Schedule " + (i + 1);
+            }
+            Form1.Cur_Schedule = Form1.Cur_Season = 0;
+        }
+
         public static T Get<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, Any).GetValue(o);
@@ -119,22 +132,28 @@ namespace Schedule_in_PAC.Tests
 
         void Tick(object sender, EventArgs e)
         {
-            try
+            if (m_Error == null)
             {
-                while (m_Steps.Count > 0 && m_Steps.Peek()())
+                try
                 {
-                    m_Steps.Dequeue();
-                    m_Since = DateTime.Now;
+                    while (m_Steps.Count > 0 && m_Steps.Peek()())
+                    {
+                        m_Steps.Dequeue();
+                        m_Since = DateTime.Now;
+                    }
+                    if (m_Steps.Count == 0)
+                        m_Timer.Stop();
+                    else if (DateTime.Now - m_Since > TimeSpan.FromSeconds(15))
+                        throw new TimeoutException("Step stuck with " + m_Steps.Count + " steps left");
                 }
-                if (m_Steps.Count == 0)
-                    m_Timer.Stop();
-                else if (DateTime.Now - m_Since > TimeSpan.FromSeconds(15))
-                    throw new TimeoutException("Step stuck with " + m_Steps.Count + " steps left");
+                catch (Exception ex)
+                {
+                    m_Error = ex;
+                }
             }
-            catch (Exception ex)
+            if (m_Error != null)
             {
-                m_Error = ex;
-                m_Timer.Stop();
+                // Goes on closing whatever opens, until the test's call returns.
                 List<Form> open = new List<Form>();
                 foreach (Form f in Application.OpenForms)
                 {
