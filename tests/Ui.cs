@@ -75,6 +75,44 @@ namespace Schedule_in_PAC.Tests
             return true;
         }
 
+        /// <summary>
+        /// A step that acts on the open form of type T, and waits while there is none.
+        /// </summary>
+        public static Func<bool> Do<T>(Action<T> action) where T : Form
+        {
+            return delegate
+            {
+                T form = Open<T>();
+                if (form == null)
+                    return false;
+                action(form);
+                return true;
+            };
+        }
+
+        /// <summary>
+        /// A step that waits until no form of type T is open.
+        /// </summary>
+        public static Func<bool> Gone<T>() where T : Form
+        {
+            return delegate { return Open<T>() == null; };
+        }
+
+        /// <summary>
+        /// A step that picks the date in the open Calendar and answers OK.
+        /// </summary>
+        public static Func<bool> Pick(DateTime date)
+        {
+            return delegate
+            {
+                Calendar c = Open<Calendar>();
+                if (c == null)
+                    return false;
+                Get<DateTimePicker>(c, "Dtp_Date").Value = date;
+                return Click(c, "Btn_OK");
+            };
+        }
+
         public static T Open<T>() where T : Form
         {
             foreach (Form f in Application.OpenForms)
@@ -89,6 +127,19 @@ namespace Schedule_in_PAC.Tests
         /// The texts of the message boxes that Answer closed, in order.
         /// </summary>
         public static List<string> Messages = new List<string>();
+
+        /// <summary>
+        /// True while no message box is open.
+        /// </summary>
+        public static bool Idle()
+        {
+            foreach (Form f in Application.OpenForms)
+            {
+                if (f.GetType().GetField("msgbox_text", Any) != null)
+                    return false;
+            }
+            return true;
+        }
 
         /// <summary>
         /// Answers the open message box whose text holds part.
