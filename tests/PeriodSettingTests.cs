@@ -128,12 +128,11 @@ namespace Schedule_in_PAC.Tests
                 () => Ui.Click(Ui.Open<NumericPanel>(), "Btn_Cancel"),
                 () => Ui.Answer("Real value overflow", DialogResult.OK),
                 () => Ui.Click(Ui.Open<NumericPanel>(), "Btn_Cancel"),
-                () => Ui.Idle() && Ui.Open<NumericPanel>() == null,
+                () => Ui.Idle() && Ui.Open<NumericPanel>() == null && Ui.Get<int>(Ui.Open<Period_Setting>(), "Prev_SelectedIndex") == 2,
                 Do(ps =>
                 {
                     Assert.Equal(7, Edited(ps).m_iInteger[0]);
                     Assert.Equal(1.5, Edited(ps).m_dReal[0]);
-                    Assert.Equal(2, Ui.Get<int>(ps, "Prev_SelectedIndex"));
                     Assert.Equal("3", Ui.Get<TextBox>(ps, "PS_Int").Text);
                 }),
                 Cancel);
@@ -150,7 +149,11 @@ namespace Schedule_in_PAC.Tests
             Assert.False(Form1.schedule[0].m_Season[0].m_PS[1].m_bCheck_Period[3]);
         }
 
-        static bool Keys(NumericPanel pad, string keys)
+        /// <summary>
+        /// Presses the pad's keys ('<' is backspace); false, to be tried again, while a message
+        /// box still keeps the pad from taking them.
+        /// </summary>
+        static bool Keys(NumericPanel pad, string keys, string shown)
         {
             if (pad == null)
                 return false;
@@ -159,7 +162,7 @@ namespace Schedule_in_PAC.Tests
                 Button b = k == '<' ? Ui.Get<Button>(pad, "Btn_Back") : Ui.Get<Button[]>(pad, "Btn_Num")[k - '0'];
                 b.PerformClick();
             }
-            return true;
+            return Ui.Get<Label>(pad, "Lab_Display").Text == shown;
         }
 
         [Fact]
@@ -167,7 +170,7 @@ namespace Schedule_in_PAC.Tests
         {
             Edit(0,
                 Do(ps => Ui.Later(ps, delegate { Ui.Get<TextBox>(ps, "PS_Int").Focus(); })),
-                () => Keys(Ui.Open<NumericPanel>(), "12<5"),
+                () => Keys(Ui.Open<NumericPanel>(), "12<5", "15"),
                 () => Ui.Click(Ui.Open<NumericPanel>(), "Btn_OK"),
                 Ui.Gone<NumericPanel>(),
                 Do(ps =>
@@ -186,7 +189,7 @@ namespace Schedule_in_PAC.Tests
             using (new Driver(
                 () => Ui.Click(Ui.Open<NumericPanel>(), "Btn_OK"),
                 () => Ui.Answer("Integer value format error", DialogResult.OK),
-                () => Ui.Idle() && Keys(Ui.Open<NumericPanel>(), "9999999999"),
+                () => Ui.Idle() && Keys(Ui.Open<NumericPanel>(), "9999999999", "9999999999"),
                 () => Ui.Click(Ui.Open<NumericPanel>(), "Btn_OK"),
                 () => Ui.Answer("Integer value overflow", DialogResult.OK),
                 () => Ui.Idle() && Ui.Click(Ui.Open<NumericPanel>(), "Btn_Cancel")))
