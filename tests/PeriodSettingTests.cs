@@ -165,16 +165,26 @@ namespace Schedule_in_PAC.Tests
             return Ui.Get<Label>(pad, "Lab_Display").Text == shown;
         }
 
+        /// <summary>
+        /// The mouse button going down on a control, as a tap on the screen sends it.
+        /// </summary>
+        static void Tap(Control c)
+        {
+            Message down = Message.Create(c.Handle, 0x0201, (IntPtr)1, IntPtr.Zero);
+            Ui.Call(c, "WndProc", down);
+        }
+
         [Fact]
         public void Number_pad_enters_the_integer_of_the_shown_period()
         {
             Edit(0,
-                Do(ps => Ui.Later(ps, delegate { Ui.Get<TextBox>(ps, "PS_Int").Focus(); })),
+                Do(ps => Ui.Later(ps, delegate { Tap(Ui.Get<TextBox>(ps, "PS_Int")); })),
                 () => Keys(Ui.Open<NumericPanel>(), "12<5", "15"),
                 () => Ui.Click(Ui.Open<NumericPanel>(), "Btn_OK"),
                 Ui.Gone<NumericPanel>(),
                 Do(ps =>
                 {
+                    Assert.False(Ui.Get<TextBox>(ps, "PS_Int").Capture);
                     Assert.Equal("15", Ui.Get<TextBox>(ps, "PS_Int").Text);
                     Assert.Contains("( OFF , 15 , 0 )", Row(ps, 0));
                 }),
