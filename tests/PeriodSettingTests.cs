@@ -38,6 +38,11 @@ namespace Schedule_in_PAC.Tests
             return Ui.Get<LinkLabel[]>(ps, "PS_Setting")[index].Text;
         }
 
+        static void Click_Row(Period_Setting ps, int index)
+        {
+            Ui.Call(ps, "LinkLabel_Click", Ui.Get<LinkLabel[]>(ps, "PS_Setting")[index], EventArgs.Empty);
+        }
+
         static PeriodSetting Edited(Period_Setting ps)
         {
             return ps.for_return;
@@ -52,7 +57,7 @@ namespace Schedule_in_PAC.Tests
         {
             Form1.Cur_Season = 2;
             Edit(3,
-                Do(ps => Ui.Call(ps, "LinkLabel_Click", Ui.Get<LinkLabel[]>(ps, "PS_Setting")[1], EventArgs.Empty)),
+                Do(ps => Click_Row(ps, 1)),
                 Do(ps =>
                 {
                     Combo(ps, "PS_Hour_From").SelectedIndex = 8;
@@ -91,9 +96,9 @@ namespace Schedule_in_PAC.Tests
                 Do(ps =>
                 {
                     ComboBox minute = Combo(ps, "PS_Minute_To");
-                    Ui.Call(ps, "LinkLabel_Click", Ui.Get<LinkLabel[]>(ps, "PS_Setting")[1], EventArgs.Empty);
+                    Click_Row(ps, 1);
                     Assert.Equal(1, minute.Items.Count);
-                    Ui.Call(ps, "LinkLabel_Click", Ui.Get<LinkLabel[]>(ps, "PS_Setting")[0], EventArgs.Empty);
+                    Click_Row(ps, 0);
                     Assert.Equal(60, minute.Items.Count);
                     Assert.Equal(59, minute.SelectedIndex);
 

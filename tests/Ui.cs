@@ -56,17 +56,6 @@ namespace Schedule_in_PAC.Tests
             return Later(form, delegate { Get<Button>(form, button).PerformClick(); });
         }
 
-        /// <summary>
-        /// Clicks at once, for a button that opens no dialog.
-        /// </summary>
-        public static bool Press(Form form, string button)
-        {
-            if (form == null || !form.Visible)
-                return false;
-            Get<Button>(form, button).PerformClick();
-            return true;
-        }
-
         public static bool Later(Form form, MethodInvoker action)
         {
             if (form == null || !form.Visible)
@@ -124,11 +113,6 @@ namespace Schedule_in_PAC.Tests
         }
 
         /// <summary>
-        /// The texts of the message boxes that Answer closed, in order.
-        /// </summary>
-        public static List<string> Messages = new List<string>();
-
-        /// <summary>
         /// True while no message box is open.
         /// </summary>
         public static bool Idle()
@@ -151,7 +135,6 @@ namespace Schedule_in_PAC.Tests
                 FieldInfo text = f.GetType().GetField("msgbox_text", Any);
                 if (text != null && f.Visible && ((string)text.GetValue(f)).Contains(part))
                 {
-                    Messages.Add((string)text.GetValue(f));
                     f.DialogResult = result;
                     return true;
                 }
@@ -174,7 +157,6 @@ namespace Schedule_in_PAC.Tests
 
         public Driver(params Func<bool>[] steps)
         {
-            Ui.Messages.Clear();
             m_Steps = new Queue<Func<bool>>(steps);
             m_Timer.Interval = 50;
             m_Timer.Tick += Tick;
