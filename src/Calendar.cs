@@ -91,6 +91,8 @@ namespace Schedule_in_PAC
         #endregion
 
         public DateTime for_return;
+        private DateTime m_From = DateTime.MinValue;
+        private DateTime m_To = DateTime.MaxValue;
 
         #region Construction
         public Calendar()
@@ -112,8 +114,8 @@ namespace Schedule_in_PAC
         public Calendar(DateTime from, DateTime to, DateTime selected)
         {
             InitializeComponent();
-            Dtp_Date.MinDate = from.Date;
-            Dtp_Date.MaxDate = to.Date;
+            m_From = from.Date;
+            m_To = to.Date;
             // A stored date that lies outside the range opens on the start of the range.
             Dtp_Date.Value = (selected < from.Date || selected > to.Date) ? from.Date : selected;
             Lab_Range.Text = Form1.Date_Proc(from, true) + " ~ " + Form1.Date_Proc(to, true);
@@ -123,6 +125,11 @@ namespace Schedule_in_PAC
         #region Event Handler
         private void Btn_OK_Click(object sender, EventArgs e)
         {
+            if (Dtp_Date.Value.Date < m_From || Dtp_Date.Value.Date > m_To)
+            {
+                MessageBox.Show("Please choose a date between " + Form1.Date_Proc(m_From, true) + " and " + Form1.Date_Proc(m_To, true) + ".");
+                return;
+            }
             for_return = Dtp_Date.Value.Date;
             DialogResult = DialogResult.OK;
             Close();

@@ -96,10 +96,12 @@ namespace Schedule_in_PAC.Tests
                 Ui.Do<Calendar>(c =>
                 {
                     DateTimePicker picker = Ui.Get<DateTimePicker>(c, "Dtp_Date");
-                    Assert.Equal(DateTime.Parse(min), picker.MinDate);
-                    Assert.Equal(DateTime.Parse(max), picker.MaxDate);
                     Assert.Equal(DateTime.Parse(min), picker.Value.Date);
+                    picker.Value = DateTime.Parse(max).AddDays(1);
+                    Ui.Click(c, "Btn_OK");
                 }),
+                () => Ui.Answer("Please choose a date between " + min.Replace('-', '/') + " and " + max.Replace('-', '/') + ".", DialogResult.OK),
+                () => Ui.Idle(),
                 Ui.Pick(date),
                 Ui.Gone<Calendar>(),
                 Ui.Do<Holiday3>(h => Ui.Click(h, "Btn_Add")),
@@ -110,6 +112,27 @@ namespace Schedule_in_PAC.Tests
                 Save, Yes);
             Assert.Equal(date, Form1.schedule[0].m_Season[2].m_SD.m_Date[0]);
             Assert.False(Form1.schedule[0].m_Season[2].m_SD.m_bDate_modified[1]);
+        }
+
+        [Fact]
+        public void Calendar_of_a_season_with_from_after_to_opens_and_refuses_every_date()
+        {
+            Season sea = New_Season(0, 1, true);
+            sea.m_From = new DateTime(2026, 10, 1);
+            sea.m_To = new DateTime(2026, 3, 30);
+            Edit(0, 1,
+                Ui.Do<Holiday3>(h => Ui.Click(h, "Btn_Add")),
+                Ui.Do<Calendar>(c => Ui.Click(c, "Btn_OK")),
+                () => Ui.Answer("between 2026/10/01 and 2026/03/30", DialogResult.OK),
+                () => Ui.Idle(),
+                Ui.Do<Calendar>(c => Ui.Click(c, "Btn_Cancel")),
+                Ui.Gone<Calendar>(),
+                Ui.Do<Holiday3>(h =>
+                {
+                    Assert.Empty(Rows());
+                    Ui.Click(h, "Btn_Exit");
+                }),
+                () => Ui.Answer("exit without save", DialogResult.Yes));
         }
 
         [Fact]
