@@ -586,9 +586,12 @@ namespace Schedule_in_PAC
                 En_Dis[1]++;
             }
         
-            for_return.m_bCheck_Date[DateIndex] = checkBox1.Checked;
+            // Kept aside: rewriting the selected row raises the selection handler, which reloads
+            // DateIndex from the date that now stands in that row.
+            int index = DateIndex;
+            for_return.m_bCheck_Date[index] = checkBox1.Checked;
             List_Modify(g_sortmode);
-            SelectExistedDate(DateIndex);
+            SelectExistedDate(index);
         }
         
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e) //??Period_Setting_No.
@@ -599,9 +602,10 @@ namespace Schedule_in_PAC
             // would lower the new setting instead.
             Sch_Day_Num[for_return.m_iPS[DateIndex]]--;
             Sch_Day_Num[comboBox1.SelectedIndex]++;
-            for_return.m_iPS[DateIndex] = comboBox1.SelectedIndex;
+            int index = DateIndex;
+            for_return.m_iPS[index] = comboBox1.SelectedIndex;
             List_Modify(g_sortmode);
-            SelectExistedDate(DateIndex);
+            SelectExistedDate(index);
         }
 
         private void button8_Click(object sender, EventArgs e) //Add a New Date

@@ -380,6 +380,7 @@ namespace Schedule_in_PAC
                 }
                 Set_LinkLabel_Text(index, Chk_mode.SetText);
             }
+            NP.Dispose();
             // Focus is moved off the box so the next tap on it raises GotFocus again and reopens
             // the pad. Posted, because the tap that opened the pad focuses the box once more and
             // captures the mouse after this handler returns: NP must still block the first, and
@@ -511,6 +512,7 @@ namespace Schedule_in_PAC
                 // with no save of the old values.
                 LinkLabel_Click(null, null);
             }
+            dl_Pan.Dispose();
         }
 
         /// <summary>
