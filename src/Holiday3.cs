@@ -306,7 +306,7 @@ namespace Schedule_in_PAC
 			base.Dispose( disposing );
 		}
 
-        private void button1_Click(object sender, EventArgs e) //?? Save Setting
+        private void Btn_Save_Click(object sender, EventArgs e)
         {
             String text = "Are you sure to save setting ?";
             String caption = "Save";
@@ -321,7 +321,7 @@ namespace Schedule_in_PAC
             }
         }
         
-        private void button2_Click(object sender, EventArgs e) //?? Clear All
+        private void Btn_Clear_Click(object sender, EventArgs e)
         {
             String text = "Are you sure to clear all dates ?";
             String caption = "Warning";
@@ -354,7 +354,7 @@ namespace Schedule_in_PAC
             }
         }
         
-        private void button3_Click(object sender, EventArgs e) //?? Exit
+        private void Btn_Exit_Click(object sender, EventArgs e)
         {
             String text = "Are you sure to exit without save setting ?";
             String caption = "Exit";
@@ -370,14 +370,14 @@ namespace Schedule_in_PAC
             }
         }
 
-        private void button5_Click(object sender, EventArgs e) //??SHOW button
+        private void Btn_ShowDate_Click(object sender, EventArgs e)
         {
             int i = 0;
 
-            // This handler serves both Btn_ShowDate and Btn_Add, the latter through button8_Click.
+            // This handler serves both Btn_ShowDate and Btn_Add, the latter through Btn_Add_Click.
             // For Add, i is the row count, which is the first free slot. Its flag is false, so the
             // calendar opens with no preset date.
-            if (((Button)sender).Equals(Btn_ShowDate) == true) // ???SHOW , ???Add a new day
+            if (((Button)sender).Equals(Btn_ShowDate) == true)
             {
                 i = Convert.ToInt32(textBox1.Text) - 1;  //Btn_ShowDate
             }
@@ -483,7 +483,7 @@ namespace Schedule_in_PAC
 
         }//end func
 
-        private void button4_Click(object sender, EventArgs e) //per-day?delete??
+        private void Btn_Delete_Click(object sender, EventArgs e)
         {
             if (List_DayList.Items.Count == 0)
             {
@@ -517,7 +517,6 @@ namespace Schedule_in_PAC
                 En_Dis[1]--;
             }
             
-            //???Holiday
             if (delete_index != List_DayList.Items.Count - 1)
             {
                 // Moves each later date down one slot to keep stored dates contiguous, then clears
@@ -570,7 +569,7 @@ namespace Schedule_in_PAC
             List_DayList_SelectedIndexChanged(null, null);
         }
 
-        private void checkBox1_CheckStateChanged(object sender, EventArgs e) //???Enable
+        private void checkBox1_CheckStateChanged(object sender, EventArgs e)
         {
             if (can_trigger == false) return;
 
@@ -594,7 +593,7 @@ namespace Schedule_in_PAC
             SelectExistedDate(index);
         }
         
-        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e) //??Period_Setting_No.
+        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (can_trigger == false) return;
 
@@ -608,7 +607,7 @@ namespace Schedule_in_PAC
             SelectExistedDate(index);
         }
 
-        private void button8_Click(object sender, EventArgs e) //Add a New Date
+        private void Btn_Add_Click(object sender, EventArgs e)
         {
             if (List_DayList.Items.Count == MaxDateNum)
             {
@@ -619,7 +618,7 @@ namespace Schedule_in_PAC
                 return;
             }
 
-            button5_Click(sender, e);
+            Btn_ShowDate_Click(sender, e);
             // A default DateTime means nothing was picked. It is reset after every use so a later
             // cancel is not taken for the previous pick.
             if (Date_To_Add == new DateTime()) return;
@@ -906,7 +905,7 @@ namespace Schedule_in_PAC
             this.Btn_Save.Size = new System.Drawing.Size(101, 34);
             this.Btn_Save.TabIndex = 33;
             this.Btn_Save.Text = "Save Setting";
-            this.Btn_Save.Click += new System.EventHandler(this.button1_Click);
+            this.Btn_Save.Click += new System.EventHandler(this.Btn_Save_Click);
             // 
             // label2
             // 
@@ -922,7 +921,7 @@ namespace Schedule_in_PAC
             this.Btn_Clear.Size = new System.Drawing.Size(101, 34);
             this.Btn_Clear.TabIndex = 41;
             this.Btn_Clear.Text = "Clear all";
-            this.Btn_Clear.Click += new System.EventHandler(this.button2_Click);
+            this.Btn_Clear.Click += new System.EventHandler(this.Btn_Clear_Click);
             // 
             // Btn_Exit
             // 
@@ -931,7 +930,7 @@ namespace Schedule_in_PAC
             this.Btn_Exit.Size = new System.Drawing.Size(101, 34);
             this.Btn_Exit.TabIndex = 42;
             this.Btn_Exit.Text = "Exit";
-            this.Btn_Exit.Click += new System.EventHandler(this.button3_Click);
+            this.Btn_Exit.Click += new System.EventHandler(this.Btn_Exit_Click);
             // 
             // Lab_Date_From
             // 
@@ -994,7 +993,7 @@ namespace Schedule_in_PAC
             this.Btn_Delete.Size = new System.Drawing.Size(109, 30);
             this.Btn_Delete.TabIndex = 51;
             this.Btn_Delete.Text = "Delete";
-            this.Btn_Delete.Click += new System.EventHandler(this.button4_Click);
+            this.Btn_Delete.Click += new System.EventHandler(this.Btn_Delete_Click);
             // 
             // Btn_ShowDate
             // 
@@ -1003,7 +1002,7 @@ namespace Schedule_in_PAC
             this.Btn_ShowDate.Size = new System.Drawing.Size(109, 33);
             this.Btn_ShowDate.TabIndex = 52;
             this.Btn_ShowDate.Text = "Null";
-            this.Btn_ShowDate.Click += new System.EventHandler(this.button5_Click);
+            this.Btn_ShowDate.Click += new System.EventHandler(this.Btn_ShowDate_Click);
             // 
             // checkBox1
             // 
@@ -1037,7 +1036,7 @@ namespace Schedule_in_PAC
             this.Btn_Add.Size = new System.Drawing.Size(153, 30);
             this.Btn_Add.TabIndex = 64;
             this.Btn_Add.Text = "Add a new date";
-            this.Btn_Add.Click += new System.EventHandler(this.button8_Click);
+            this.Btn_Add.Click += new System.EventHandler(this.Btn_Add_Click);
             // 
             // panel1
             // 
