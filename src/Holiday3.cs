@@ -148,8 +148,7 @@ namespace Schedule_in_PAC
                 DateCount++;
                 Sch_Day_Num[for_return.m_iPS[i]]++;
 
-                String temp = List_text(i);
-                List_DayList.Items.Add(temp);
+                List_DayList.Items.Add(List_text(i));
 
                 if (for_return.m_bCheck_Date[i] == true) En_Dis[0]++;
             }
@@ -203,13 +202,10 @@ namespace Schedule_in_PAC
             can_trigger = false;
             Btn_Delete.Enabled = checkBox1.Enabled = comboBox1.Enabled = Btn_ShowDate.Enabled = true;
 
-            String text = (String)List_DayList.SelectedItem;
             // Each row starts with the two-digit stored number, so the first two characters give
             // the slot in for_return. Rows may be in any sorted order, so the list position cannot
             // be used for this.
-            Char[] numtext = new Char[2] { text[0], text[1] };
-            String c = new String(numtext);
-            int num = Convert.ToInt32(c);
+            int num = GetNo((String)List_DayList.SelectedItem);
 
             ListIndex = List_DayList.SelectedIndex;
             DateIndex = num - 1;
@@ -243,8 +239,7 @@ namespace Schedule_in_PAC
                 case SortMode.No:
                     for (int i = 0; i < DateCount; i++)
                     {
-                        String temp = List_text(i);
-                        List_DayList.Items[i] = temp;
+                        List_DayList.Items[i] = List_text(i);
                     }
                     break;
 
@@ -255,14 +250,12 @@ namespace Schedule_in_PAC
                     // Enabled dates come first, then disabled ones, each group in date order.
                     for (int i = 0; i < itemp.Length; i++, count++)
                     {
-                        String temp = List_text(itemp[i]);
-                        List_DayList.Items[count] = temp;
+                        List_DayList.Items[count] = List_text(itemp[i]);
                     }
 
                     for (int i = 0; i < itemp2.Length; i++, count++)
                     {
-                        String temp = List_text(itemp2[i]);
-                        List_DayList.Items[count] = temp;
+                        List_DayList.Items[count] = List_text(itemp2[i]);
                     }
                     break;
 
@@ -271,8 +264,7 @@ namespace Schedule_in_PAC
  
                     for (int i = 0; i < itemp.Length; i++)
                     {
-                        String temp = List_text(itemp[i]);
-                        List_DayList.Items[i] = temp;
+                        List_DayList.Items[i] = List_text(itemp[i]);
                     }
                     break;
  
@@ -285,8 +277,7 @@ namespace Schedule_in_PAC
                     {
                         for (int j = 0; j < iitemp[i].Length; j++, total++)
                         {
-                            String temp = List_text(iitemp[i][j]);
-                            List_DayList.Items[total] = temp;
+                            List_DayList.Items[total] = List_text(iitemp[i][j]);
                         }
                     }
                     break;
@@ -707,7 +698,7 @@ namespace Schedule_in_PAC
             // setting name. Slot 0 prints as "01" and slot 9 as "10". The name comes from
             // comboBox1.Items, so the combo box must be filled before any row is built.
             string text = ((No + 1).ToString("00")) + ".   " + (for_return.m_bCheck_Date[No] ? "*" : "-") + "     " +
-                Form1.Date_Proc(for_return.m_Date[No], !Every_Year) + "      " + (string)comboBox1.Items[num];
+                Form1.Date_Proc(for_return.m_Date[No], !Every_Year) + "      " + comboBox1.Items[num];
             return text;
         }
 
