@@ -341,7 +341,7 @@ namespace Schedule_in_PAC
 				{
 					// Maps the button name's last character to an index: '0' is 48, so "RBS_3"
 					// gives 3. This only works while names end in a single digit 0 to 4.
-					Sea_Res_Tmp=(int)((RadioButton)obj).Name[((RadioButton)obj).Name.Length - 1 ]-48;
+					Sea_Res_Tmp=((RadioButton)obj).Name[((RadioButton)obj).Name.Length - 1 ]-48;
 				}
 			}
 
@@ -349,7 +349,7 @@ namespace Schedule_in_PAC
 			{
 				if(((RadioButton)obj).Checked == true)
 				{
-					Sch_Res_Tmp=(int)((RadioButton)obj).Name[((RadioButton)obj).Name.Length - 1]-48;
+					Sch_Res_Tmp=((RadioButton)obj).Name[((RadioButton)obj).Name.Length - 1]-48;
 				}
 			}
 
@@ -393,7 +393,7 @@ namespace Schedule_in_PAC
 			{
 				if(((RadioButton)obj).Checked == true)
 				{
-					Sea_Source_Index = (int)((RadioButton)obj).Name[((RadioButton)obj).Name.Length - 1 ]-48;
+					Sea_Source_Index = ((RadioButton)obj).Name[((RadioButton)obj).Name.Length - 1 ]-48;
 				}	
 			}
 
@@ -414,7 +414,7 @@ namespace Schedule_in_PAC
 			{
 				if(((RadioButton)obj).Checked == true)
 				{
-					Sch_Source_Index = (int)((RadioButton)obj).Name[((RadioButton)obj).Name.Length - 1 ]-48;
+					Sch_Source_Index = ((RadioButton)obj).Name[((RadioButton)obj).Name.Length - 1 ]-48;
 				}	
 			}
 
