@@ -208,8 +208,7 @@ namespace Schedule_in_PAC
             Pan.Controls.Add(PS_Real);
             Label Label_Period = new Label();
             Label_Period.Text = "Period No.";
-            // PSNUM (15) is used here as a pixel height.
-            Label_Period.Size = new Size(72, PSNUM);
+            Label_Period.Size = new Size(72, 15);
             Label_Period.Location = new Point(1, 3);
             Pan.Controls.Add(Label_Period);
             Label Label_StartHr = new Label();
